@@ -7,7 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary; // BinaryFormatter
 
 namespace faxnavi
 {
-    class Compress
+    public class Compress
     {
         /// <summary>
         /// オブジェクトを圧縮してファイルに書き出します。
