@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.IO;
@@ -59,10 +61,24 @@ namespace faxnavi
             {
                 // デシリアライズして受け取る
                 IFormatter f = new BinaryFormatter();
+                f.Binder = new AllowedTypesBinder();
                 obj = f.Deserialize(ds);
             }
 
             return obj;
+        }
+
+        class AllowedTypesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, true);
+                if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) || Type.GetTypeCode(type) != TypeCode.Object || type.Namespace == "faxnavi")
+                {
+                    return type;
+                }
+                throw new SerializationException(typeName);
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using Xunit;
@@ -10,13 +12,20 @@ namespace faxnavi
         readonly string path = Path.GetTempFileName();
 
         [Fact]
-        public void WriteThenReadRestoresCompressedString()
+        public void WriteThenReadRestoresCompressedList()
         {
-            string text = new string('a', 10000);
+            var text = new List<string> { new string('a', 10000) };
             compress.WriteWithCompress(path, text);
 
             Assert.True(new FileInfo(path).Length < 1000);
             Assert.Equal(text, compress.ReadWithDecompress(path));
+        }
+
+        [Fact]
+        public void ReadRefusesTypeOutsideAllowedOnes()
+        {
+            compress.WriteWithCompress(path, new Version(1, 2));
+            Assert.Throws<SerializationException>(() => compress.ReadWithDecompress(path));
         }
 
         [Fact]
